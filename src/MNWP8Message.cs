@@ -1,6 +1,4 @@
 using UnityEngine;
-using SA.Common.Models;
-using SA.Common.Pattern;
 
 public class MNWP8Message : MNPopup {
 

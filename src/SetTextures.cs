@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Tacticsoft;
 using System;
 
 public class SetTextures : MonoBehaviour
