@@ -22,4 +22,32 @@ public static class Game {
 	public static GameData Data { get { return ManagerScript.manager.gameData; } }
 
 	public static bool Logged(string line) { return Host.log.Contains(line); }
+
+	// runs frames until the condition holds; false when it never did within the time
+	public static bool RunUntil(Func<bool> condition, float seconds) {
+		for (int i = 0; i < seconds * 30f; i++) {
+			if (condition())
+				return true;
+			Host.Frame();
+		}
+		return condition();
+	}
+
+	public static T Get<T>(object target, string field) {
+		for (Type t = target.GetType(); t != null; t = t.BaseType) {
+			System.Reflection.FieldInfo f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
+				| System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+			if (f != null)
+				return (T)f.GetValue(target);
+		}
+		throw new ArgumentException(field);
+	}
+
+	public static T Find<T>(string name) { return Host.Find(name).GetComponent<T>(); }
+
+	// loads a scene as the game does and waits until it is visible
+	public static void Load(string scene, int index) {
+		ManagerScript.manager.LoadLevel(scene);
+		Assert.True(RunUntil(() => Application.loadedLevel == index && EventSystemScript.eventSystem.gameObject.activeSelf, 5f));
+	}
 }

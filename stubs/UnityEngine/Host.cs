@@ -151,6 +151,11 @@ namespace UnityEngine {
 
 		public static void Start(int scene) { LoadScene(scene, false, false); }
 
+		/// <summary>The first live object of that name in the scene, as the user would see it.</summary>
+		public static GameObject Find(string name) {
+			return objects.Find(go => !go.destroyed && go.name == name);
+		}
+
 		public static void Click(GameObject target) { target.SendMessage("OnMouseUp", null, SendMessageOptions.DontRequireReceiver); }
 
 		public static void PressKey(KeyCode key) { nextKeys.Add(key); }
@@ -417,6 +422,7 @@ namespace UnityEngine {
 			GameObject copy;
 			try {
 				copy = CopyHierarchy(source.transform, null, map);
+				copy.name = source.name + "(Clone)";
 				foreach (KeyValuePair<Object, Object> pair in map)
 					if (pair.Key is Component)
 						CopyFields((Component)pair.Key, (Component)pair.Value, map);
