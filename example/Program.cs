@@ -10,6 +10,34 @@ public static class Program {
 		Console.WriteLine("[player] now in " + Application.loadedLevelName + " at " + Time.time.ToString("F1") + " s");
 	}
 
+	static TrafficSignalScript Signal(int road) { return Host.Find("Signal" + road).GetComponent<TrafficSignalScript>(); }
+
+	// gives the two roads the green in turn, clearing the junction between them, and the road of an
+	// emergency vehicle the green as soon as its sign shows
+	static void PlayLevel(float seconds) {
+		int wanted = 0;
+		float nextSwitch = 8f, clearUntil = 0f;
+		for (float t = 0f; t < seconds && !Host.quit; t += 0.5f) {
+			GameObject sign = Host.Find("EmergencyIndicator(Clone)");
+			if (sign != null) {
+				sign.name = "EmergencyIndicator (seen)";
+				Vector3 end = sign.GetComponent<VolumetricLines.VolumetricLineBehavior>().startPos;
+				wanted = Mathf.Abs(end.x) < Mathf.Abs(end.z) ? 0 : 1;
+				Console.WriteLine("[player] sees an emergency on road " + wanted);
+				nextSwitch = t + 15f;
+			} else if (t >= nextSwitch) {
+				wanted = 1 - wanted;
+				nextSwitch = t + 8f;
+			}
+			if (Signal(1 - wanted).GetState()) {
+				Host.Click(Signal(1 - wanted).gameObject);
+				clearUntil = t + 3f;
+			} else if (t >= clearUntil && !Signal(wanted).GetState())
+				Host.Click(Signal(wanted).gameObject);
+			Host.RunSeconds(0.5f);
+		}
+	}
+
 	public static void Main() {
 		Scenes.Register();
 		Console.WriteLine("[player] data folder: " + Application.persistentDataPath);
@@ -24,6 +52,17 @@ public static class Program {
 		Wait(1f);
 		Host.Find("LevelListing").GetComponent<LevelListingUIManagerScript>().BackButtonClicked("HomeScene");
 		Wait(2f);
+
+		Console.WriteLine("[player] opens level 1 from the listing");
+		LandingPageUIManager.landingPageManager.LoadLevel("LevelListing");
+		Wait(2f);
+		Host.Find("LevelListing").GetComponent<LevelListingUIManagerScript>().ShowDetailPopup(Host.Find("Level1"));
+		Host.Find("Level1").GetComponentsInChildren<PanalScript>()[0].PlayButtonClicked();
+		Wait(2f);
+		PlayLevel(100f);
+		ScoreManagerScript score = ScoreManagerScript.scoreManager;
+		Console.WriteLine("Level 1: score " + score.score + ", vehicles passed " + score.vehiclesPassed
+			+ ", emergency vehicles passed " + score.emergencyVehiclesPassed);
 
 		Application.Quit();
 		Console.WriteLine("Total score: " + ManagerScript.manager.gameData.totalScore

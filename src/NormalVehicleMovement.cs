@@ -134,6 +134,9 @@ public class NormalVehicleMovement : MonoBehaviour, NeedReference
 
     public void SetReference(Transform t, int type)
     {
+        // a trailer entering a lane hands over its own truck, which must not follow itself
+        if (t == transform)
+            return;
         reference = t;
         referenceType = type;
         referenceScript = t.GetComponent<CommonVehicleFunctionality>();

@@ -19,6 +19,24 @@ public static class Game {
 		Host.RunSeconds(1f);
 	}
 
+	// from the listing's Play button, as the player starts a level
+	public static void StartLevel(int level, Action device = null, bool fresh = true) {
+		if (fresh)
+			Start(device);
+		Data.unlockedLevel = level;
+		Load("LevelListing", 11);
+		GameObject item = Host.Find("Level" + level);
+		Find<LevelListingUIManagerScript>("LevelListing").ShowDetailPopup(item);
+		item.GetComponentsInChildren<PanalScript>()[0].PlayButtonClicked();
+		Assert.True(RunUntil(() => Application.loadedLevel == level && EventSystemScript.eventSystem.gameObject.activeSelf, 5f));
+	}
+
+	public static TrafficSignalScript Signal(int road) { return Find<TrafficSignalScript>("Signal" + road); }
+
+	public static Transform[] Traffic(string name) {
+		return Array.FindAll(Host.Find("Traffic").GetComponentsInChildren<Transform>(), t => t.name == name + "(Clone)");
+	}
+
 	public static GameData Data { get { return ManagerScript.manager.gameData; } }
 
 	public static bool Logged(string line) { return Host.log.Contains(line); }
