@@ -35,6 +35,14 @@ public static class Program {
 			} else if (t >= clearUntil && !Signal(wanted).GetState())
 				Host.Click(Signal(wanted).gameObject);
 			Host.RunSeconds(0.5f);
+			if (t == 30f) {
+				Console.WriteLine("[player] pauses the game for three seconds");
+				GamePlayUIManagerScript ui = Host.Find("GamePlayUI").GetComponent<GamePlayUIManagerScript>();
+				ui.PauseTheGame(true);
+				Host.RunSeconds(3f);
+				Console.WriteLine("[player] resumes");
+				ui.PauseTheGame(false);
+			}
 		}
 	}
 

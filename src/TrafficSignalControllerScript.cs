@@ -37,6 +37,16 @@ public class TrafficSignalControllerScript : MonoBehaviour {
 		}
 		
 	}
+
+	void OnEnable(){
+
+		EventManager.OnPause += Pause;
+	}
+	
+	void OnDisable(){
+
+		EventManager.OnPause -= Pause;
+	}
 	
 	void OnLevelWasLoaded(int levelNo) {
 		

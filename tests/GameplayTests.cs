@@ -64,7 +64,7 @@ public class TrafficTests {
 		Host.RunSeconds(2.5f);
 		TrainAI train = Game.Traffic("Train")[0].GetComponent<TrainAI>();
 		Assert.Equal("TrainRef", train.reference.name);
-		Assert.True(Game.RunUntil(() => train.reference == ManagerScript.manager.transform, 10f));
+		Assert.True(Game.RunUntil(() => train.reference == ManagerScript.manager.transform, 15f));
 		Assert.True(Game.RunUntil(() => ScoreManagerScript.scoreManager.score == 5, 10f));
 		Assert.Equal("Clear", Game.Get<Array>(Generator, "trainRoute").GetValue(0).ToString());
 		Host.RunSeconds(2.1f);

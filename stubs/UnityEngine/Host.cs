@@ -151,7 +151,11 @@ namespace UnityEngine {
 
 		public static void Start(int scene) { LoadScene(scene, false, false); }
 
-		/// <summary>The first live object of that name in the scene, as the user would see it.</summary>
+		/// <summary>The live objects of that name in the scene, as the user would see them.</summary>
+		public static List<GameObject> FindAll(string name) {
+			return objects.FindAll(go => !go.destroyed && go.name == name);
+		}
+
 		public static GameObject Find(string name) {
 			return objects.Find(go => !go.destroyed && go.name == name);
 		}
