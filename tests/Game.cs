@@ -61,7 +61,10 @@ public static class Game {
 		throw new ArgumentException(field);
 	}
 
-	public static T Find<T>(string name) { return Host.Find(name).GetComponent<T>(); }
+	public static T Find<T>(string name) {
+		GameObject go = Host.Find(name);
+		return go == null ? default(T) : go.GetComponent<T>();
+	}
 
 	// loads a scene as the game does and waits until it is visible
 	public static void Load(string scene, int index) {

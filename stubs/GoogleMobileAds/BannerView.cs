@@ -31,7 +31,10 @@ namespace GoogleMobileAds.Api {
 		// host side: whether any banner is on screen
 		public static bool AnyShown { get { return banners.Exists(b => b.shown); } }
 
-		public void LoadAd(AdRequest request) { Show(); }
+		public void LoadAd(AdRequest request) {
+			Debug.Log("Ad banner loaded");
+			Show();
+		}
 
 		public void Show() {
 			shown = true;
