@@ -8,6 +8,9 @@ public class RainControllerScript : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
+		// The rain emitter lives on the parent object, not on this one.
+		emitter = transform.parent.GetComponent<ParticleEmitter>();
+
 		GameData g = ManagerScript.manager.gameData;
 		
 		// When foreMusicState is false, no rain audio is created and audioSrc stays null.
@@ -24,9 +27,6 @@ public class RainControllerScript : MonoBehaviour {
 		audio.volume = 1;
 		audioSrc.clip = Resources.Load("Sounds/RainSound", typeof(AudioClip)) as AudioClip;
 		audioSrc.Play();
-		
-		// The rain emitter lives on the parent object, not on this one.
-		emitter = transform.parent.GetComponent<ParticleEmitter>();
 
 	}
 
