@@ -17,7 +17,8 @@ public static class Program {
 	static void PlayLevel(float seconds) {
 		int wanted = 0;
 		float nextSwitch = 8f, clearUntil = 0f;
-		for (float t = 0f; t < seconds && !Host.quit; t += 0.5f) {
+		// until the time is up, the level is completed or a crash stops it
+		for (float t = 0f; t < seconds && ScoreManagerScript.scoreManager.processVehicleRequests; t += 0.5f) {
 			GameObject sign = Host.Find("EmergencyIndicator(Clone)");
 			if (sign != null) {
 				sign.name = "EmergencyIndicator (seen)";
