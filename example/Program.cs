@@ -10,6 +10,8 @@ public static class Program {
 		Console.WriteLine("[player] now in " + Application.loadedLevelName + " at " + Time.time.ToString("F1") + " s");
 	}
 
+	static LevelListingUIManagerScript Listing() { return Host.Find("LevelListing").GetComponent<LevelListingUIManagerScript>(); }
+
 	static TrafficSignalScript Signal(int road) { return Host.Find("Signal" + road).GetComponent<TrafficSignalScript>(); }
 
 	// gives the two roads the green in turn, clearing the junction between them, and the road of an
@@ -57,15 +59,15 @@ public static class Program {
 		LandingPageUIManager.landingPageManager.LoadLevel("LevelListing");
 		Wait(2f);
 		Console.WriteLine("[player] looks at level 1, then goes back home");
-		Host.Find("LevelListing").GetComponent<LevelListingUIManagerScript>().ShowDetailPopup(Host.Find("Level1"));
+		Listing().ShowDetailPopup(Host.Find("Level1"));
 		Wait(1f);
-		Host.Find("LevelListing").GetComponent<LevelListingUIManagerScript>().BackButtonClicked("HomeScene");
+		Listing().BackButtonClicked("HomeScene");
 		Wait(2f);
 
 		Console.WriteLine("[player] opens level 1 from the listing");
 		LandingPageUIManager.landingPageManager.LoadLevel("LevelListing");
 		Wait(2f);
-		Host.Find("LevelListing").GetComponent<LevelListingUIManagerScript>().ShowDetailPopup(Host.Find("Level1"));
+		Listing().ShowDetailPopup(Host.Find("Level1"));
 		Host.Find("Level1").GetComponentsInChildren<PanalScript>()[0].PlayButtonClicked();
 		Wait(2f);
 		PlayLevel(100f);

@@ -7,17 +7,9 @@ public class CrashTests {
 
 	static GamePlayUIManagerScript UI { get { return Game.Find<GamePlayUIManagerScript>("GamePlayUI"); } }
 
-	static void CrashOnLevel1(int savedPoints) {
-		Game.StartLevel(1, () => UnityEngine.Random.seed = 11);
-		Game.Data.totalScore = savedPoints;
-		Host.Click(Game.Signal(0).gameObject);
-		Host.Click(Game.Signal(1).gameObject);
-		Assert.True(Game.RunUntil(() => Game.Logged("Collider Request"), 20f));
-	}
-
 	[Fact]
 	public void CrashStopsTheLevelAndUsePointsContinuesIt() {
-		CrashOnLevel1(300);
+		Game.CrashLevel1(300);
 		Assert.Single(Host.FindAll("Explosion(Clone)"));
 		Assert.Equal(2, Array.FindAll(Host.Find("Traffic").GetComponentsInChildren<Transform>(), t => t.tag == "Dead").Length);
 		Assert.Single(SoundManagerScript.soundManager.GetComponent<AudioSource>().oneShots, c => c.name == "Sounds/Crash");
@@ -50,7 +42,7 @@ public class CrashTests {
 
 	[Fact]
 	public void UnderTwoHundredPointsThePointsButtonIsOff() {
-		CrashOnLevel1(0);
+		Game.CrashLevel1(0);
 		Assert.False(Game.Get<Button>(UI, "usePointsBtn").interactable);
 	}
 

@@ -31,6 +31,15 @@ public static class Game {
 		Assert.True(RunUntil(() => Application.loadedLevel == level && EventSystemScript.eventSystem.gameObject.activeSelf, 5f));
 	}
 
+	// both roads green on level 1 until two cars collide
+	public static void CrashLevel1(int savedPoints = 0) {
+		StartLevel(1, () => UnityEngine.Random.seed = 11);
+		Data.totalScore = savedPoints;
+		Host.Click(Signal(0).gameObject);
+		Host.Click(Signal(1).gameObject);
+		Assert.True(RunUntil(() => Logged("Collider Request"), 20f));
+	}
+
 	public static TrafficSignalScript Signal(int road) { return Find<TrafficSignalScript>("Signal" + road); }
 
 	public static Transform[] Traffic(string name) {
@@ -51,15 +60,7 @@ public static class Game {
 		return condition();
 	}
 
-	public static T Get<T>(object target, string field) {
-		for (Type t = target.GetType(); t != null; t = t.BaseType) {
-			System.Reflection.FieldInfo f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
-				| System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
-			if (f != null)
-				return (T)f.GetValue(target);
-		}
-		throw new ArgumentException(field);
-	}
+	public static T Get<T>(object target, string field) { return (T)Scenes.Field(target, field).GetValue(target); }
 
 	public static T Find<T>(string name) {
 		GameObject go = Host.Find(name);

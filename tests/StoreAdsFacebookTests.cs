@@ -45,10 +45,7 @@ public class StoreTests {
 
 	[Fact]
 	public void StoreOverACrashedLevelComesBackWithTheNewScore() {
-		Game.StartLevel(1, () => UnityEngine.Random.seed = 11);
-		Host.Click(Game.Signal(0).gameObject);
-		Host.Click(Game.Signal(1).gameObject);
-		Assert.True(Game.RunUntil(() => Game.Logged("Collider Request"), 20f));
+		Game.CrashLevel1();
 		Host.RunSeconds(4.5f);
 		GamePlayUIManagerScript ui = Game.Find<GamePlayUIManagerScript>("GamePlayUI");
 		Assert.False(Game.Get<Button>(ui, "usePointsBtn").interactable);

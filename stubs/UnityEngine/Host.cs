@@ -131,10 +131,11 @@ namespace UnityEngine {
 					|| typeof(AudioClip).IsAssignableFrom(type) || typeof(Material).IsAssignableFrom(type)))
 				return null;
 			// art that is not here comes back as a blank placeholder, one per path
-			if (!placeholders.TryGetValue(type.Name + ":" + path, out found)) {
+			string key = type.Name + ":" + path;
+			if (!placeholders.TryGetValue(key, out found)) {
 				found = (Object)Activator.CreateInstance(type);
 				found.name = path;
-				placeholders[type.Name + ":" + path] = found;
+				placeholders[key] = found;
 			}
 			return found;
 		}
@@ -293,6 +294,10 @@ namespace UnityEngine {
 
 		static void Disable(MonoBehaviour b) {
 			StopCoroutines(b);
+			SendDisable(b);
+		}
+
+		static void SendDisable(MonoBehaviour b) {
 			if (!b.enableSent)
 				return;
 			b.enableSent = false;
@@ -311,10 +316,8 @@ namespace UnityEngine {
 				return;
 			if (b.enabled)
 				Wake(b);
-			else if (b.enableSent) {
-				b.enableSent = false;
-				Send(b, "OnDisable", null);
-			}
+			else
+				SendDisable(b);
 		}
 
 		internal static void ActiveChanged(Transform t, bool active, bool root = true) {

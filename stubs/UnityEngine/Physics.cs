@@ -137,8 +137,9 @@ namespace UnityEngine {
 			return found;
 		}
 
-		static Rigidbody Body(Collider c) {
-			for (Transform t = c.transform; t != null; t = t.parent) {
+		// the Rigidbody at t or the nearest one above it
+		static Rigidbody Body(Transform t) {
+			for (; t != null; t = t.parent) {
 				Rigidbody body = t.GetComponent<Rigidbody>();
 				if (body != null)
 					return body;
@@ -158,20 +159,22 @@ namespace UnityEngine {
 				if (!go.destroyed && go.activeInHierarchy) {
 					Rigidbody body = go.GetComponent<Rigidbody>();
 					// a body under another body rides along with it
-					if (body != null && !HasBodyAbove(go.transform))
+					if (body != null && Body(go.transform.parent) == null)
 						body.Step(dt);
 				}
 			List<Collider> colliders = Colliders();
+			Rigidbody[] bodies = colliders.ConvertAll(c => Body(c.transform)).ToArray();
+			Bounds[] bounds = colliders.ConvertAll(c => c.bounds).ToArray();
 			HashSet<long> now = new HashSet<long>();
 			for (int i = 0; i < colliders.Count; i++)
 				for (int j = i + 1; j < colliders.Count; j++) {
 					Collider a = colliders[i], b = colliders[j];
-					Rigidbody bodyA = Body(a), bodyB = Body(b);
+					Rigidbody bodyA = bodies[i], bodyB = bodies[j];
 					if (bodyA == null && bodyB == null || ignoredLayers.Contains(a.gameObject.layer * 32 + b.gameObject.layer))
 						continue;
 					if (bodyA != null && bodyB != null && (bodyA == bodyB || Above(bodyA.transform, bodyB.transform) || Above(bodyB.transform, bodyA.transform)))
 						continue;
-					Bounds ba = a.bounds, bb = b.bounds;
+					Bounds ba = bounds[i], bb = bounds[j];
 					Vector3 low = Vector3.Max(ba.min, bb.min), high = Vector3.Min(ba.max, bb.max);
 					if (low.x >= high.x || low.y >= high.y || low.z >= high.z)
 						continue;
@@ -185,13 +188,6 @@ namespace UnityEngine {
 					Deliver(b, bodyB, a, bodyA, trigger, point);
 				}
 			touching = now;
-		}
-
-		static bool HasBodyAbove(Transform t) {
-			for (Transform p = t.parent; p != null; p = p.parent)
-				if (p.GetComponent<Rigidbody>() != null)
-					return true;
-			return false;
 		}
 
 		static void Deliver(Collider self, Rigidbody selfBody, Collider other, Rigidbody otherBody, bool trigger, Vector3 point) {
