@@ -323,6 +323,9 @@ public class CommonVehicleFunctionality : MonoBehaviour
 			isEmergency = true;
 		
 		ScoreManagerScript.scoreManager.UpdateVehicleCount(roadID, waited, isEmergency);
+		// An emergency vehicle has no NormalVehicleMovement, so its lane slot is given back here.
+		if( isEmergency && !signalPassed )
+			SignalHasCrossed();
 		}
 	
 	/// <summary>

@@ -49,6 +49,8 @@ public class TrafficSignalControllerScript : MonoBehaviour {
 	}
 	
 	void OnLevelWasLoaded(int levelNo) {
+		requests.Clear();
+		countingSignalCount = 0;
 		
 		GameObject levelInfo = GameObject.FindGameObjectWithTag("LevelInfo") ;
 		if(levelInfo == null)
@@ -91,6 +93,8 @@ public class TrafficSignalControllerScript : MonoBehaviour {
 	
 	public void TurnAllSignalsRed() {
 		CancelInvoke(); 
+		requests.Clear();
+		countingSignalCount = 0;
 
 		foreach (TrafficSignalScript temp in trafficSignals) {
 			

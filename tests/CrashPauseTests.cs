@@ -47,15 +47,27 @@ public class CrashTests {
 	}
 
 	[Fact]
-	public void AmbulanceIntoAQueueAtRedIsACrash() {
+	public void AmbulanceIntoAQueueAtRedDuringACountdownIsACrashAndSignalsCountAgainAfterIt() {
 		Game.StartLevel(1, () => UnityEngine.Random.seed = 11);
-		Host.RunSeconds(12f);
+		Game.Data.totalScore = 300;
+		Host.RunSeconds(20f);
 		Host.Click(Game.Signal(0).gameObject);
 		Scenes.Set(TrafficGeneratorScript.trafficGenerator, "currEmergencyWaitTime", 1);
 		Assert.True(Game.RunUntil(() => Game.Logged("Trigger Request"), 20f));
 		Assert.Equal("EmergencyVehicle", Game.Traffic("Ambulance")[0].tag);
 		Assert.Equal(2, Host.FindAll("Explosion(Clone)").Count);
 		Assert.False(TrafficGeneratorScript.trafficGenerator.IsInvoking("DecrementWaitTime"));
+		Assert.NotEqual("", Game.Get<TextMesh>(Game.Signal(1), "time").text);
+
+		// after Continue, and after a restart during a countdown, a red signal counts down and goes green by itself
+		Host.RunSeconds(4f);
+		UI.UsePoints();
+		Assert.True(Game.RunUntil(() => Game.Signal(0).GetState() || Game.Signal(1).GetState(), 40f));
+		Assert.True(Game.RunUntil(() => Game.Get<TextMesh>(Game.Signal(0), "time").text != "" || Game.Get<TextMesh>(Game.Signal(1), "time").text != "", 5f));
+		UI.ReStartLevel();
+		Assert.True(Game.RunUntil(() => Application.loadedLevel == 14, 5f));
+		Assert.True(Game.RunUntil(() => Application.loadedLevel == 1, 5f));
+		Assert.True(Game.RunUntil(() => Game.Signal(0).GetState() || Game.Signal(1).GetState(), 40f));
 	}
 }
 

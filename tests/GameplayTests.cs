@@ -148,6 +148,8 @@ public class DrivingTests {
 		Host.RunSeconds(3f);
 		Host.Click(Game.Signal(1).gameObject);
 		Assert.True(Game.RunUntil(() => ScoreManagerScript.scoreManager.emergencyVehiclesPassed == 1, 20f));
+		// once past, the ambulance no longer counts toward its lane: only the vehicles before the signal do
+		Assert.Equal(Array.FindAll(Host.Find("Traffic").GetComponentsInChildren<CommonVehicleFunctionality>(), v => v.laneID == 1 && !v.signalPassed && v.tag != "EmergencyVehicle").Length, TrafficGeneratorScript.trafficGenerator.currCarCount[1]);
 		Assert.True(ScoreManagerScript.scoreManager.vehiclesPassed >= 1);
 		Assert.Empty(Game.Traffic("Car"));
 		Assert.False(Game.Logged("Collider Request") || Game.Logged("Trigger Request"));
