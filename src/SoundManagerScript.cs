@@ -184,13 +184,13 @@ public class SoundManagerScript : MonoBehaviour {
 			return ;
 		}
 		
+		backgroundSrc.enabled = value;
 		if(value){
 			StartCoroutine(DampStartMusic(backgroundSrc,gamePlayMusic[0],backgroundMusicVolumn,1));
 		}else{
 			backgroundSrc.Stop();
 		}
 		
-		backgroundSrc.enabled = value;
 	}
 	
 	public void TurnVehicleHorns(bool value){

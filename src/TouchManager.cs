@@ -32,6 +32,6 @@ public class TouchManager : MonoBehaviour
 
 	private void TelltheObject(Transform t)
 	{
-		t.SendMessage("OnTouch");
+		t.SendMessage("OnMouseUp");
 	}
 }

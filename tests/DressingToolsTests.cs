@@ -67,36 +67,23 @@ public class DressingTests {
 	}
 }
 
-public class TouchReceiver : MonoBehaviour {
-	public int touches;
-
-	void OnTouch() { touches++; }
-}
-
 public class TouchTests {
 
-	static TouchReceiver Target(int layer) {
-		GameObject go = Scenes.Make("Target", null, 10f, 0f, 10f);
-		go.layer = layer;
-		go.AddComponent<BoxCollider>();
-		return go.AddComponent<TouchReceiver>();
-	}
+	// the level camera looks down from above the junction: Signal0 stands at (3, -6) on the ground, here on screen
+	static readonly Vector2 overSignal0 = new Vector2(800f * (3f / 150f + 0.5f), 480f * (-6f / 90f + 0.5f));
 
-	// the level camera looks down from above the junction: (10, 10) on the ground is here on screen
-	static readonly Vector2 overTarget = new Vector2(800f * (10f / 150f + 0.5f), 480f * (10f / 90f + 0.5f));
-
-	[Theory]
-	[InlineData(8, TouchPhase.Ended, 1)]
-	[InlineData(8, TouchPhase.Moved, 0)]
-	[InlineData(0, TouchPhase.Ended, 0)]
-	public void ATouchEndingOverATouchableSendsItOnTouch(int layer, TouchPhase phase, int touches) {
+	[Fact]
+	public void ATouchLiftedOverASignalTapsIt() {
 		Game.StartLevel(1);
-		TouchReceiver target = Target(layer);
-		Host.Touch(overTarget, phase);
+		TrafficSignalScript signal = Game.Signal(0);
+		Host.Touch(overSignal0, TouchPhase.Moved);
 		Host.Frame();
 		Host.Touch(new Vector2(10f, 10f), TouchPhase.Ended);
 		Host.Frame();
-		Assert.Equal(touches, target.touches);
+		Assert.False(signal.GetState());
+		Host.Touch(overSignal0, TouchPhase.Ended);
+		Host.Frame();
+		Assert.True(signal.GetState());
 	}
 }
 

@@ -109,6 +109,8 @@ public class SoundTests {
 		Game.Find<VolumnbtnScript>("VolumeBtn").TurnForegroundVolumn();
 		Assert.True(Foreground().enabled);
 		Assert.Equal("SoundTexture/volumnOn", Game.Find<Image>("VolumeBtn").sprite.name);
+		Game.Find<VolumnbtnScript>("VolumeBtn").TurnBackgroundVolumn();
+		Assert.True(Game.Get<AudioSource>(SoundManagerScript.soundManager, "backgroundSrc").isPlaying);
 	}
 
 	[Fact]
