@@ -73,6 +73,9 @@ public class CommonVehicleFunctionality : MonoBehaviour
 	
 	private void Pause(bool P)
 		{
+		// A crashed vehicle keeps steering, or not, as its crash left it.
+		if( vehicleCrashed )
+			return;
 		if( P )
 			{
 			StopAllCoroutines();

@@ -19,6 +19,7 @@ public class SoundManagerScript : MonoBehaviour {
 	
 	
 	private bool Waiting;
+	private bool[] playingBeforePause = new bool[3];
 	
 	public float volumn;
 	
@@ -78,13 +79,14 @@ public class SoundManagerScript : MonoBehaviour {
 	private void Pause(bool P){
 		
 		if(P){
+			playingBeforePause = new bool[]{emergencySrc.isPlaying,trainSrc[0].isPlaying,trainSrc[1].isPlaying};
 			emergencySrc.Pause();
 			trainSrc[0].Pause();
 			trainSrc[1].Pause();
 		}else{
-			emergencySrc.Play();
-			trainSrc[0].Play();
-			trainSrc[1].Play();
+			if(playingBeforePause[0]) emergencySrc.Play();
+			if(playingBeforePause[1]) trainSrc[0].Play();
+			if(playingBeforePause[2]) trainSrc[1].Play();
 			
 			
 		}
@@ -229,6 +231,7 @@ public class SoundManagerScript : MonoBehaviour {
 		currentTrack = 0;
 		
 		StopAllCoroutines();
+		Waiting = false;
 		StartCoroutine(CrossFadeHelper(duration));
 		
 	}
@@ -236,12 +239,14 @@ public class SoundManagerScript : MonoBehaviour {
 	
 	public void StartPlayingMusic(float duration){
 		StopAllCoroutines();
+		Waiting = false;
 		StartCoroutine(DampStartMusic(backgroundSrc,gamePlayMusic[currentTrack],backgroundMusicVolumn,duration));
 		
 	}
 	
 	public void StopPlayingMusic(float duration){
 		StopAllCoroutines();
+		Waiting = false;
 		StartCoroutine(DampStopMusic(backgroundSrc,backgroundMusicVolumn,duration));
 	}
 	

@@ -65,6 +65,7 @@ public class TrafficGeneratorScript : MonoBehaviour {
 	[SerializeField]
 	private int currEmergencyWaitTime = 60;
 	private bool emergencyTime = false;
+	private bool emergencyPending = false;
 
 	private int trainWaitTime = 20;
 	[SerializeField]private int currTrainWaitTime = 1;
@@ -169,10 +170,13 @@ public class TrafficGeneratorScript : MonoBehaviour {
 		Debug.Log ("TrafficGenerator Pasue Called") ;
 
 		if (P) {
+			emergencyPending = IsInvoking ("DeployEmergencyVehicle") ;
 			CancelInvoke();
 		}else {
 			DeployNormalVehicle ();
 			InvokeRepeating ("DecrementWaitTime",1f,1f);		
+			if (emergencyPending)
+				Invoke ("DeployEmergencyVehicle",5f);
 		}
 		
 	}

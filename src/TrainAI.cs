@@ -72,17 +72,20 @@ public class TrainAI : MonoBehaviour, Destroyable
 	void Pause(bool P)
 	{
 		Debug.Log("Train Pasue Called");
+		// A crashed train stays as the crash or its removal left it.
+		if(myTransform.tag == "Crashed")
+			return;
 		if(P)
 		{
 			gamePaused = true;
 			CancelInvoke("CalculateForce");
-			// Freezing all constraints holds the train in place while paused; unpausing clears
-			// every constraint, including the ones set in Start.
+			// Freezing all constraints holds the train in place while paused; unpausing restores
+			// the ones set in Start.
 			myTransform.rigidbody.constraints = RigidbodyConstraints.FreezeAll;
 		}
 		else
 		{
-			myTransform.rigidbody.constraints = 				RigidbodyConstraints.None;
+			myTransform.rigidbody.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationZ;
 			InvokeRepeating("CalculateForce", 0, 0.1f);
 			gamePaused = false;
 		}
@@ -97,7 +100,7 @@ public class TrainAI : MonoBehaviour, Destroyable
 
         Freeze();
         int firstCarInsID = myTransform.GetInstanceID();
-        int secondCarInsID = C.collider.GetInstanceID();
+        int secondCarInsID = C.transform.GetInstanceID();
         
         // Both trains get this callback, so only the one with the larger instance ID reports the
         // crash, which gives one report per pair.

@@ -69,6 +69,24 @@ public class CrashTests {
 		Assert.True(Game.RunUntil(() => Application.loadedLevel == 1, 5f));
 		Assert.True(Game.RunUntil(() => Game.Signal(0).GetState() || Game.Signal(1).GetState(), 40f));
 	}
+
+	[Fact]
+	public void ATrainWreckStaysPutThroughAPauseAfterContinue() {
+		Game.StartLevel(3, () => UnityEngine.Random.seed = 11);
+		Game.Data.totalScore = 300;
+		Host.RunSeconds(2.5f);
+		Transform train = Game.Traffic("Train")[0], car = Game.Traffic("Car")[0];
+		car.position = new Vector3(train.position.x + 8f, car.position.y, train.position.z);
+		Assert.True(Game.RunUntil(() => Game.Logged("Collider Request"), 10f));
+		Host.RunSeconds(4f);
+		UI.UsePoints();
+		Host.RunSeconds(0.5f);
+		Vector3 wreckAt = train.position;
+		UI.PauseTheGame(true);
+		UI.PauseTheGame(false);
+		Host.RunSeconds(1f);
+		Assert.Equal(wreckAt, train.position);
+	}
 }
 
 public class PauseTests {
@@ -101,6 +119,8 @@ public class PauseTests {
 		ui.PauseTheGame(false);
 		Assert.True(Game.Find<Animator>("PauseMenu").GetBool("isHidden"));
 		Assert.True(TrafficSignalControllerScript.signalController.IsInvoking("ProcessTrafficSignalRequests"));
+		Assert.True(sources[2].isPlaying && sources[4].isPlaying);
+		Assert.False(sources[5].isPlaying);
 		Host.RunSeconds(2.1f);
 		Assert.NotEqual(trainAt, train.position);
 		Assert.NotEqual(ambulanceAt, ambulance.position);

@@ -114,6 +114,18 @@ public class SoundTests {
 	}
 
 	[Fact]
+	public void WaitingCarsHonkAndStillDoAfterALevelIsLeftMidHorn() {
+		Game.StartLevel(1, () => UnityEngine.Random.seed = 11);
+		AudioSource horn = SoundManagerScript.soundManager.GetComponentsInChildren<AudioSource>()[3];
+		Assert.True(Game.RunUntil(() => horn.oneShots.Count > 0, 40f));
+		Game.Find<GamePlayUIManagerScript>("GamePlayUI").LoadLevel("LevelListing");
+		Assert.True(Game.RunUntil(() => Application.loadedLevel == 11, 5f));
+		Game.StartLevel(1, null, false);
+		int horns = horn.oneShots.Count;
+		Assert.True(Game.RunUntil(() => horn.oneShots.Count > horns, 40f));
+	}
+
+	[Fact]
 	public void GrillPlaysOnceAndTapSoundsOnlyForInteractableButtons() {
 		Game.Start();
 		LandingPageGrillScript grill = Game.Find<LandingPageGrillScript>("Grill");
