@@ -21,6 +21,8 @@ public class TrainAI : MonoBehaviour, Destroyable
     [SerializeField]
     private GameObject lights;
     private bool gamePaused = true;
+    // the height and tilt locks set in Start and restored on resume
+    private const RigidbodyConstraints trackLocks = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationZ;
     public bool stop = true;
 
 
@@ -30,7 +32,7 @@ public class TrainAI : MonoBehaviour, Destroyable
         // Half the rigidbody mass, cached once so each braking step only multiplies it by the
         // velocity-squared difference.
         constantExpression = (0.5f) * myTransform.rigidbody.mass;
-        myTransform.rigidbody.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationZ;
+        myTransform.rigidbody.constraints = trackLocks;
         // Putting the centre of mass far below the body keeps the car from tipping over when large
         // forces are applied.
         myTransform.rigidbody.centerOfMass = new Vector3(0, -100, 0);
@@ -85,7 +87,7 @@ public class TrainAI : MonoBehaviour, Destroyable
 		}
 		else
 		{
-			myTransform.rigidbody.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY | RigidbodyConstraints.FreezeRotationZ;
+			myTransform.rigidbody.constraints = trackLocks;
 			InvokeRepeating("CalculateForce", 0, 0.1f);
 			gamePaused = false;
 		}
