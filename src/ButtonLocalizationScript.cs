@@ -10,7 +10,7 @@ public class ButtonLocalizationScript : MonoBehaviour {
 	
 	private Image img;
     private Button btn;
-    SpriteState tmp;
+    SpriteState spriteState;
 	
 	void Awake () {
 		
@@ -36,10 +36,10 @@ public class ButtonLocalizationScript : MonoBehaviour {
 		// Sprite resources are named "<systemLanguage>-<imageName>", with "Pressed" and "Disabled"
 		// suffixes for the button states.
 		img.sprite = Resources.Load("Localization/"+locale+"-"+imageName, typeof(Sprite)) as Sprite;
-        tmp.pressedSprite = Resources.Load("Localization/" + locale + "-" + imageName +"Pressed", typeof(Sprite)) as Sprite;
-        tmp.disabledSprite = Resources.Load("Localization/" + locale + "-" + imageName +"Disabled", typeof(Sprite)) as Sprite;
+        spriteState.pressedSprite = Resources.Load("Localization/" + locale + "-" + imageName +"Pressed", typeof(Sprite)) as Sprite;
+        spriteState.disabledSprite = Resources.Load("Localization/" + locale + "-" + imageName +"Disabled", typeof(Sprite)) as Sprite;
 
-        btn.spriteState = tmp;
+        btn.spriteState = spriteState;
         // One-shot setup, so the component removes itself once applied.
         Destroy(this);
 	}

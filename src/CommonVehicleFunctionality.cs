@@ -209,15 +209,15 @@ public class CommonVehicleFunctionality : MonoBehaviour
 		CancelInvoke("Waiting");
 		StopAllCoroutines();
 		int thisID;
-		int hotTargetID;
+		int otherID;
 
 		thisID = thisTransform.GetInstanceID();
-		hotTargetID = refer.GetInstanceID();
+		otherID = refer.GetInstanceID();
 		// Both vehicles get this callback. Only the one with the larger instance ID reports, so
 		// each crash is counted once.
-		if(thisID < hotTargetID)
+		if(thisID < otherID)
 			return;
-		ManagerScript.manager.CollisionOccured(thisID, hotTargetID, C.contacts[0].point);
+		ManagerScript.manager.CollisionOccured(thisID, otherID, C.contacts[0].point);
 		}
 	
 	void OnTriggerEnter(Collider C)

@@ -5,9 +5,9 @@ public class DirectionalLightScript : MonoBehaviour
 	void Awake()
 		{
 		Light thisLight = GetComponent<Light>();
-		bool two = LaunchTimeScript.launchScript.dayTime;
+		bool dayTime = LaunchTimeScript.launchScript.dayTime;
 		
-		if( two == true )
+		if( dayTime == true )
 			thisLight.intensity = 0.35f;
 		else
 			thisLight.intensity = 0.15f;

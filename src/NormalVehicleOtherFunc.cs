@@ -110,19 +110,19 @@ public class NormalVehicleOtherFunc : MonoBehaviour, Destroyable {
 		
 		Vector3 center = colliderBounds.center;
 		
-		Vector3 xmin = colliderBounds.min;
+		Vector3 min = colliderBounds.min;
 		
-		Vector3 xmax = colliderBounds.max;
+		Vector3 max = colliderBounds.max;
 		
 		Vector3[] raydests = new Vector3[8];
-		raydests[0] = new Vector3(center.x, center.y, xmax.z);
-		raydests[1] = new Vector3(xmax.x, center.y, center.z);
-		raydests[2] = new Vector3(xmin.x, center.y, center.z);
-		raydests[3] = new Vector3(center.x, center.y, xmin.z);
-		raydests[4] = new Vector3(xmax.x, center.y, xmax.z);
-		raydests[5] = new Vector3(xmax.x, center.y, xmin.z);
-		raydests[6] = new Vector3(xmin.x, center.y, xmin.z);
-		raydests[7] = new Vector3(xmin.x, center.y, xmax.z);
+		raydests[0] = new Vector3(center.x, center.y, max.z);
+		raydests[1] = new Vector3(max.x, center.y, center.z);
+		raydests[2] = new Vector3(min.x, center.y, center.z);
+		raydests[3] = new Vector3(center.x, center.y, min.z);
+		raydests[4] = new Vector3(max.x, center.y, max.z);
+		raydests[5] = new Vector3(max.x, center.y, min.z);
+		raydests[6] = new Vector3(min.x, center.y, min.z);
+		raydests[7] = new Vector3(min.x, center.y, max.z);
 		
 		Ray R;
 		float rayLength = 100;

@@ -32,12 +32,12 @@ public class SetTextures : MonoBehaviour
 		}
 	}
 	
-	public void SetMaterialTextures(bool x)
+	public void SetMaterialTextures(bool dayTime)
 	{
 		string folderPath;
 		Shader newShader;
 		
-		if(x)
+		if(dayTime)
 		{
 			folderPath = dayTimeString;
 			newShader = Shader.Find("Mobile/Diffuse");

@@ -119,12 +119,12 @@ public class TrafficSignalControllerScript : MonoBehaviour {
 
 		Transform tempTransform  = trafficSignals[roadId].GetStopperTransform () ;
 
-		Vector3 g = 	tempTransform.forward * 10.0f;
+		Vector3 ahead = 	tempTransform.forward * 10.0f;
 		Vector3 right = tempTransform.right * 0.5f;
 		// Points are 10 units ahead of the stopper and 0.5 units to each side, raised to a height
 		// of 2, giving the two ends of the indicator line.
-		Vector3 p1 =  tempTransform.TransformPoint(tempTransform.InverseTransformDirection(g + right));
-		Vector3 p2 = 	 tempTransform.TransformPoint(tempTransform.InverseTransformDirection(g - right));
+		Vector3 p1 =  tempTransform.TransformPoint(tempTransform.InverseTransformDirection(ahead + right));
+		Vector3 p2 = 	 tempTransform.TransformPoint(tempTransform.InverseTransformDirection(ahead - right));
 		p1.y = 2.0f;
 		p2.y = 2.0f;
 
@@ -136,20 +136,19 @@ public class TrafficSignalControllerScript : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Despite the list's name, this collects roads whose signal state is false; roadCount must not
-	/// exceed the signal count.
+	/// Collects the roads whose signal is red; roadCount must not exceed the signal count.
 	/// </summary>
 	public int[] GetBusyRoadIds(int roadCount) {
 
-		List<int> emptyLaneIds = new List<int>();
+		List<int> busyRoadIds = new List<int>();
 
 		for (int i = 0; i < roadCount; i++) {
 			if(trafficSignals[i].GetState() == false) {
-				emptyLaneIds.Add(i);
+				busyRoadIds.Add(i);
 			}
 		}
 
-		return emptyLaneIds.ToArray();
+		return busyRoadIds.ToArray();
 
 	}
 	

@@ -160,7 +160,7 @@ public class TrainAI : MonoBehaviour, Destroyable
 
         float colliderDistance = 0.0f;
         float distance = raylength;
-        Vector3 collisionNormal = Vector3.zero;
+        Vector3 collisionPoint = Vector3.zero;
 
         Ray ray;
 
@@ -174,13 +174,13 @@ public class TrainAI : MonoBehaviour, Destroyable
                 if (colliderDistance < distance)
                 {
                     distance = colliderDistance;
-                    collisionNormal = ray.GetPoint(colliderDistance);
+                    collisionPoint = ray.GetPoint(colliderDistance);
 
                 }
             }
         }
         if (distance < raylength)
-            return collisionNormal;
+            return collisionPoint;
         else
             return null;
 
