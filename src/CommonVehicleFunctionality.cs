@@ -241,7 +241,7 @@ public class CommonVehicleFunctionality : MonoBehaviour
 		if( C.name != "trailer" )
 			{
 			CommonVehicleFunctionality hitObject;
-			hitObject = (CommonVehicleFunctionality) C.GetComponent<CommonVehicleFunctionality>();
+			hitObject = C.GetComponent<CommonVehicleFunctionality>();
 			
 			// Each side casts its rays against the other's bounds, giving a contact point on both
 			// vehicles.

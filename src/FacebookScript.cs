@@ -139,11 +139,7 @@ public class FacebookScript : MonoBehaviour
 		}
 
 
-		string FeedtoLinkName = linkName;
-		string FeedCaption = LinkCaption ;
-		FacebookDelegate callback = LogCallback ;
-
-		FB.Feed("" , link , FeedtoLinkName , FeedCaption , "" , icon , "","" , "" , "",null,callback);
+		FB.Feed("" , link , linkName , LinkCaption , "" , icon , "","" , "" , "",null,LogCallback);
 
 
 
@@ -215,9 +211,8 @@ public class FacebookScript : MonoBehaviour
 				
 			}
 
-			FacebookDelegate callback = InvitedCallBack;
 			// Shows the invite dialog; the 100 is passed as the request cap.
-			FB.AppRequest(message, null , null , null , 100 , "" ,title , callback);
+			FB.AppRequest(message, null , null , null , 100 , "" ,title , InvitedCallBack);
 		}
 
 	}
@@ -239,9 +234,7 @@ public class FacebookScript : MonoBehaviour
 				
 			}
 			
-			FacebookDelegate callback = InvitedCallBack;
-
-			FB.AppRequest(message, null , null , null , 100 , "" ,title , callback);		
+			FB.AppRequest(message, null , null , null , 100 , "" ,title , InvitedCallBack);		
 		}
 
 	}

@@ -367,7 +367,7 @@ public class ManagerScript : MonoBehaviour {
 		//congratulation
 		gamePlayUIManager.SayCongratulations();
 		
-		GameObject obj  = Instantiate(Resources.Load("Fireworks",typeof(GameObject))) as GameObject;
+		Instantiate(Resources.Load("Fireworks",typeof(GameObject)));
 		
 		
 		GoogleMobileAdsScript.ads.ShowAds();

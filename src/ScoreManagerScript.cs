@@ -126,7 +126,7 @@ public class ScoreManagerScript : MonoBehaviour {
 	
 	
 	private void NeedleRotation(int vehicleCount){
-		float newAngle = (float) vehicleCount*totalNeedleRotationfactor;
+		float newAngle = vehicleCount*totalNeedleRotationfactor;
 					
 		Quaternion delta = Quaternion.AngleAxis(newAngle,Vector3.back);
 		
