@@ -84,9 +84,9 @@ public class GamePlayUIManagerScript : MonoBehaviour {
     // shown in the message and as the check for the final level.
     int nextLevel = Application.loadedLevel;
 
-    // From index 10 upward there is no next level to load, so the next-level button gives way to
+    // From the last level upward there is no next level to load, so the next-level button gives way to
     // the Facebook button.
-    if (nextLevel >= 10) {
+    if (nextLevel >= ManagerScript.noOfLevels) {
       nextLevelBtn.SetActive (false);
       fbBtn.SetActive (true);
     }
